@@ -202,7 +202,7 @@ public class ARTTrackSMSensors : MonoBehaviour
                     raw_euler_angles = allobjects_interface.allobjects.get_flystick2_raw_euler_angles();
                     raw_event = allobjects_interface.allobjects.get_flystick2_raw_event();
                     peripheral_to_rv();
-                    if (DEBUG) WriteRawEventToConsole(allobjects_interface.allobjects.get_flystick1_raw_event_text());
+                    if (DEBUG) WriteRawEventToConsole(allobjects_interface.allobjects.get_flystick2_raw_event_text());
                     glu_gameobject();
                 }
                 else

@@ -17,17 +17,17 @@ namespace ARTLibSMClientCSHARP
 
 
         // Initialize the shared memory
-        [DllImport("SharedMemoryCPP", EntryPoint = "init_shared_memory")]
+        [DllImport("ARTTrackSMCPP", EntryPoint = "init_shared_memory")]
         public static extern int init_shared_memory();
 
         // Close the shared memory, should be called before the program exits
-        [DllImport("SharedMemoryCPP", EntryPoint = "stop_shared_memory")]
+        [DllImport("ARTTrackSMCPP", EntryPoint = "stop_shared_memory")]
         public static extern int stop_shared_memory();
 
         // Fetches the data from the shared memory
         // IN/OUT: marker_sec[] an array that receives the marker result
         // IN/OUT: pos[] an array that receives the position/orientation result
-        [DllImport("SharedMemoryCPP", EntryPoint = "gatherdata")]
+        [DllImport("ARTTrackSMCPP", EntryPoint = "gatherdata")]
         public static extern int  gatherdata(double[] marker_sec, double[] pos);
 
     }

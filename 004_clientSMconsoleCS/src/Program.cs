@@ -422,7 +422,7 @@ namespace clientSMconsoleCS
                         // printed for a controller that is not tracked.
                         if(is_flystick_1_button_active()==true)
                         {
-                            Console.WriteLine("Flystick 1 button event: btn=%ul\n"+get_flystick_1_btn_event());
+                            Console.WriteLine("Flystick 1 button event: btn="+get_flystick_1_btn_event());
                             // Only the first check that returns true is printed, so this order
                             // decides which state shows when several are true at once: DOWN before
                             // PRESSED before RELEASED, trigger before the other buttons. If none
@@ -476,7 +476,7 @@ namespace clientSMconsoleCS
                         // it is tracked.
                         if(is_flystick_2_button_active()==true)
                         {
-                            Console.WriteLine("Flystick 2 button event: btn=%ul\n"+get_flystick_2_btn_event());
+                            Console.WriteLine("Flystick 2 button event: btn="+get_flystick_2_btn_event());
                             // This chain checks the same states in the same order as the one for
                             // the first controller. Only the first true check is printed.
                             if(is_flystick_2_gachette_down()==true) Console.WriteLine("--> Gachette DOWN");

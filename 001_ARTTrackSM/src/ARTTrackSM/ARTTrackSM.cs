@@ -555,7 +555,7 @@ namespace ARTTrackSM
 						ev.set_button_move_left_released_event ();
 					} else if (NativeMethods.is_flystick_1_button_move_right_down ()) {
 						ev.set_button_move_right_down_event ();
-					} else if (NativeMethods.is_flystick_1_button_right_pressed ()) {
+					} else if (NativeMethods.is_flystick_1_button_move_right_pressed ()) {
 						ev.set_button_move_right_pressed_event ();
 					} else if (NativeMethods.is_flystick_1_button_move_right_released ()) {
 						ev.set_button_move_right_released_event ();
@@ -615,7 +615,7 @@ namespace ARTTrackSM
 						ev.set_button_move_left_released_event ();
 					} else if (NativeMethods.is_flystick_2_button_move_right_down ()) {
 						ev.set_button_move_right_down_event ();
-					} else if (NativeMethods.is_flystick_2_button_right_pressed ()) {
+					} else if (NativeMethods.is_flystick_2_button_move_right_pressed ()) {
 						ev.set_button_move_right_pressed_event ();
 					} else if (NativeMethods.is_flystick_2_button_move_right_released ()) {
 						ev.set_button_move_right_released_event ();
@@ -761,9 +761,9 @@ namespace ARTTrackSM
 		public void update_all_markers()
 		{
 			nmarker=NativeMethods.get_nmarker ();
-			// Loops over the count reported now, not the 100 allocated slots. A count above 100
-			// would index past tmarker.
-			for (int i = 0; i < nmarker; i++) {
+			// Loops over the count reported now, bounded by the 100 allocated slots: markers past
+			// the last slot are skipped.
+			for (int i = 0; (i < nmarker) && (i < max_obj.get_max_marker ()); i++) {
 				tmarker [i].update_one_marker (i);
 			}				
 		}
@@ -791,9 +791,9 @@ namespace ARTTrackSM
 		public void update_all_bodies()
 		{
 			nbody = NativeMethods.get_nbody ();
-			// tbody holds only 2 slots, so a reported body count above 2 throws
-			// IndexOutOfRangeException here.
-			for (int i = 0; i < nbody; i++) {
+			// tbody holds only 2 slots, so bodies past the second are skipped; nbody keeps the
+			// reported count.
+			for (int i = 0; (i < nbody) && (i < max_obj.get_max_body ()); i++) {
 				tbody [i].update_one_body(i);
 			}
 		}
