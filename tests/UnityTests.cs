@@ -22,10 +22,11 @@ public class UnityTests
         return output.Split('\n').Last(line => line.StartsWith(mask + ": "));
     }
 
-    private static float[] LastPosition(string output, string mask)
+    private static Vector3 LastPosition(string output, string mask)
     {
         Match m = Regex.Match(LastLine(output, mask), @"position \[([^,]+),([^,]+),([^\]]+)\]");
-        return new[] { 1, 2, 3 }.Select(i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture)).ToArray();
+        Func<int, float> value = i => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
+        return new Vector3 { x = value(1), y = value(2), z = value(3) };
     }
 
     private static void AssertNear(float[] expected, Vector3 actual)
@@ -47,11 +48,11 @@ public class UnityTests
             output = Programs.Run("UnityPlayer", "3", out exitCode);
         }
         Assert.Equal(0, exitCode);
-        Assert.Equal(new[] { 1f, -2f, 0.5f }, LastPosition(output, "HEAD"), (a, b) => Math.Abs(a - b) < 1e-4);
+        AssertNear(new[] { 1f, -2f, 0.5f }, LastPosition(output, "HEAD"));
         Assert.Contains("rotation [0,0.70710677,0,0.70710677]", LastLine(output, "HEAD"));
-        Assert.Equal(new[] { 0.25f, 0.5f, -0.75f }, LastPosition(output, "FLYSTICK1"), (a, b) => Math.Abs(a - b) < 1e-4);
+        AssertNear(new[] { 0.25f, 0.5f, -0.75f }, LastPosition(output, "FLYSTICK1"));
         Assert.EndsWith("gachette pressed True, button right pressed False", LastLine(output, "FLYSTICK1"));
-        Assert.Equal(new[] { -0.1f, 0.2f, 0.3f }, LastPosition(output, "FLYSTICK2"), (a, b) => Math.Abs(a - b) < 1e-4);
+        AssertNear(new[] { -0.1f, 0.2f, 0.3f }, LastPosition(output, "FLYSTICK2"));
         Assert.Contains("raw pos (mm) [250,500,-750]", output);
         Assert.Matches(@"num frame: \d+, Time \(s\): ", output);
         Assert.Contains("body id 0: pos (mm): \n[1000,-2000,500]", output);
@@ -66,7 +67,7 @@ public class UnityTests
         Assert.Contains("Cannot initialize shared memory!", output);
         Assert.Contains("Shared memory init failed!!!", output);
         Assert.Contains("== frame 2", output);
-        Assert.Equal(new[] { 0f, 0f, 0f }, LastPosition(output, "FLYSTICK1"));
+        Assert.Equal(new Vector3(), LastPosition(output, "FLYSTICK1"));
         Assert.DoesNotContain("num frame", output);
     }
 

@@ -170,6 +170,14 @@ static int input_state(int n, uint32_t input, int now, int before)
 	EXPORT int is_flystick_##N##_##NAME##_down() { return input_state(N, BIT, 1, 1); } \
 	EXPORT int is_flystick_##N##_##NAME##_released() { return input_state(N, BIT, 0, 1); }
 
+#define FLYSTICK_GETTER(N, NAME, FIELD, COUNT) \
+	EXPORT int get_flystick_##N##_##NAME(float* out) \
+	{ \
+		if (!flystick(N)) return 0; \
+		copy(out, flystick(N)->FIELD, COUNT); \
+		return 1; \
+	}
+
 #define FLYSTICK(N) \
 	EXPORT int is_flystick_##N##_active() { return flystick(N) != 0; } \
 	EXPORT int is_flystick_##N##_tracked() { return flystick(N) && flystick(N)->quality > 0; } \
@@ -178,24 +186,9 @@ static int input_state(int n, uint32_t input, int now, int before)
 		return flystick(N) && (flystick(N)->held | flystick(N)->held_before) != 0; \
 	} \
 	EXPORT int64_t get_flystick_##N##_btn_event() { return flystick(N) ? flystick(N)->held : 0; } \
-	EXPORT int get_flystick_##N##_pos(float* pos) \
-	{ \
-		if (!flystick(N)) return 0; \
-		copy(pos, flystick(N)->loc, 3); \
-		return 1; \
-	} \
-	EXPORT int get_flystick_##N##_ang(float* ang) \
-	{ \
-		if (!flystick(N)) return 0; \
-		copy(ang, flystick(N)->ang, 3); \
-		return 1; \
-	} \
-	EXPORT int get_flystick_##N##_rot(float* rot) \
-	{ \
-		if (!flystick(N)) return 0; \
-		copy(rot, flystick(N)->rot, 9); \
-		return 1; \
-	} \
+	FLYSTICK_GETTER(N, pos, loc, 3) \
+	FLYSTICK_GETTER(N, ang, ang, 3) \
+	FLYSTICK_GETTER(N, rot, rot, 9) \
 	INPUT(N, gachette, ART_GACHETTE) \
 	INPUT(N, button_left, ART_BUTTON_LEFT) \
 	INPUT(N, button_middle, ART_BUTTON_MIDDLE) \
