@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
 using ARTTrackSM;
 using UnityEngine;
 using UnityPlayer;
@@ -90,6 +92,8 @@ public class UnityTests
                 ARTTrackSMObjects objects = new ARTTrackSMObjects();
                 for (int i = 0; i < 10 && seen.Count < 4; i++)
                 {
+                    long id = NativeMethods.get_frame_id();
+                    while (NativeMethods.get_frame_id() == id) Thread.Sleep(1);
                     objects.update_all();
                     long block = (NativeMethods.get_frame_id() - 1) % 4;
                     Assert.Equal(expected[block], new[] { objects.get_flystick1_raw_event(), objects.get_flystick2_raw_event() });
@@ -101,16 +105,20 @@ public class UnityTests
     }
 
     [Fact]
-    public void Three_bodies_fill_the_two_slots_and_keep_their_count()
+    public void Three_bodies_fill_the_two_slots_and_keep_their_count_while_no_new_frame_comes()
     {
-        using (new Tracker("body 0 1 1 1 0 0 0" + Identity + "\nbody 1 2 2 2 0 0 0" + Identity + "\nbody 2 3 3 3 0 0 0" + Identity + "\n"))
+        using (new Tracker("body 0 1 1 1 0 0 0" + Identity + "\nbody 1 2 2 2 0 0 0" + Identity + "\nbody 2 3 3 3 0 0 0" + Identity + "\n", 2000))
         {
             ARTTrackSMObjects objects = null;
+            bool returned = false;
             Programs.Log(() =>
             {
                 objects = new ARTTrackSMObjects();
                 objects.update_all();
+                // The next frame comes 2 s later: update_all must not wait for it.
+                returned = Task.Run(objects.update_all).Wait(500);
             });
+            Assert.True(returned);
             Assert.Equal(3, objects.get_nbody());
             AssertNear(new[] { 2f, 2f, 2f }, objects.get_body_raw_position(1));
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens shared memory at Start and pulls one tracker frame per rendered frame.
+/// Opens shared memory at Start and pulls the new tracker frame, if there is one, each rendered frame.
 /// </summary>
 public class ARTTrackSMInterface : MonoBehaviour
 {

@@ -58,9 +58,7 @@ public class ARTTrackSMUnity : MonoBehaviour
         if (NativeMethods.is_something_tracked() && (new_frame_id != old_frame_id) && (new_frame_id!= (-1)) )
         {
                 NativeMethods.get_frame_sec(sec);
-                // Calls get_frame_id again rather than using new_frame_id, so the printed id may
-                // be from a later frame than the one tested.
-                Debug.Log("num frame: " + NativeMethods.get_frame_id() + ", Time (s): " + sec[0]);
+                Debug.Log("num frame: " + new_frame_id + ", Time (s): " + sec[0]);
                 nmarker = NativeMethods.get_nmarker();
                 Debug.Log(nmarker + " marker(s) found\n");
                 // see read_smpn_vrpn_USER.cpp

@@ -362,7 +362,7 @@ namespace clientSMconsoleCS
                     {
                         get_frame_sec(timestamp_sec);
 
-                        Console.WriteLine("num frame: "+get_frame_id()+", Time (s): "+timestamp_sec[0]);
+                        Console.WriteLine("num frame: "+num_frame+", Time (s): "+timestamp_sec[0]);
 
                         num_marker=get_nmarker();
                         

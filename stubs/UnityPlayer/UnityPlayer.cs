@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
 using UnityEngine;
 using ARTTrackSM;
 
@@ -51,8 +52,12 @@ namespace UnityPlayer
             Call("Start");
         }
 
+        /// <summary>
+        /// One frame each 20 ms, the engine's default fixed time step.
+        /// </summary>
         public void Frame()
         {
+            Thread.Sleep(20);
             Call("FixedUpdate");
             Call("Update");
         }

@@ -736,7 +736,7 @@ namespace ARTTrackSM
 
 				is_shared_memory_ok = true;
 				nmarker = nbody = nflystick = 0;
-				// Starts at -1 so the first update_all does not wait, unless the frame id reported
+				// Starts at -1 so the first update_all reads the frame, unless the frame id reported
 				// is also -1.
 				old_frame_id = -1;
 
@@ -800,16 +800,15 @@ namespace ARTTrackSM
 
 		public void update_all()
 		{			
-			// Blocks the calling thread, sleeping 1 ms at a time, until the frame id changes. When
-			// called from Update this stalls rendering until the tracker publishes a new frame,
-			// and it never returns if the frame id stops changing.
-			while ((new_frame_id=NativeMethods.get_frame_id ()) == old_frame_id) {
-				Thread.Sleep (1);
+			// Returns at once, leaving every value from the last frame read, when the frame id has
+			// not changed, so a paused tracker never stalls the calling thread.
+			if ((new_frame_id=NativeMethods.get_frame_id ()) == old_frame_id) {
+				return;
 			}
 			update_all_markers ();
 			update_all_bodies ();
 			update_all_flysticks ();
-			// Recorded only after every category is read, so the next call waits for a frame id
+			// Recorded only after every category is read, so the next call reads only a frame id
 			// different from the one just consumed.
 			old_frame_id = new_frame_id;
 		}
